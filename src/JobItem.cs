@@ -1,0 +1,9 @@
+namespace Zensaro.WorkflowFramework
+{
+    /// <summary>
+    /// A job to run before the workflow itself.
+    /// </summary>
+    public class JobItem
+    {
+    }
+}
