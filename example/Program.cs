@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Zensaro.WorkflowFramework;
 
 namespace Zensaro.WorkflowFramework.Example
 {
